@@ -248,11 +248,9 @@ namespace VxCAN_Frame
             {
                 if (ThGroup[i].Name == _GID.ToString())
                 {
-                    // The thread starts before GTimes is stored, so it may read the earlier value
-                    // of 1 at its start.
-                    ThGroup[i].Start((Object)_GID); //Start   
                     sGroupMsg[i].GTimes=_GTimes;
                     sGroupMsg[i].GInterval=_GInterval;
+                    ThGroup[i].Start((Object)_GID); //Start   
                 }
                 Thread.Sleep(0);
             }
@@ -315,12 +313,11 @@ namespace VxCAN_Frame
         }
 
         /// <summary>
-        /// Clears all group data, then waits up to 100 ms per live thread before aborting it; call
+        /// Waits up to 100 ms per live thread before aborting it, then clears all group data; call
         /// SetGroup again before further use.
         /// </summary>
         public uint Restore()
         {
-            sGroupMsg = null;
             for (int i = 0; i < GroupCnt; i++)
             {
                 if (ThGroup[i].IsAlive == true)
@@ -329,6 +326,7 @@ namespace VxCAN_Frame
                     ThGroup[i].Abort();
                 }
             }
+            sGroupMsg = null;
             GC.Collect();
             return 0;
         }        

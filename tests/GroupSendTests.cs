@@ -1,0 +1,72 @@
+using System.Reflection;
+using System.Threading;
+using VxCAN_Frame;
+using Xunit;
+
+public class GroupSendTests
+{
+    private static GroupSend NewGroup(Port port, byte gid, uint[] times, uint[] interval, ManualResetEventSlim finished)
+    {
+        GroupSend gs = new GroupSend();
+        gs._VxCANPort = port.Number;
+        gs.FinishSend += () => finished.Set();
+        gs.SetGroup(1, new byte[] { gid });
+        byte[,] data = new byte[2, 8];
+        data[0, 0] = 0xAA;
+        data[1, 0] = 0xBB;
+        gs.SetGroupMsg(2, gid, new uint[] { 0x101, 0x202 }, new byte[2], new byte[2], new byte[] { 1, 1 }, data, times, interval);
+        return gs;
+    }
+
+    [Fact]
+    public void EachFrameIsSentItsTimesForEveryPassThenFinishSendIsRaised()
+    {
+        using (Port port = new Port(21))
+        {
+            ManualResetEventSlim finished = new ManualResetEventSlim();
+            GroupSend gs = NewGroup(port, 7, new uint[] { 2, 1 }, new uint[] { 0, 0 }, finished);
+
+            gs.StartGroupSend(7, 3, 0);
+
+            Assert.True(finished.Wait(5000));
+            string a = "101 1 AA", b = "202 1 BB";
+            Assert.Equal(new[] { a, a, b, a, a, b, a, a, b }, port.Received());
+            uint gtimes = 0, idx = 9, times = 0;
+            gs.CurrentGTimes(7, ref gtimes);
+            gs.CurrentStatus(7, ref idx, ref times);
+            Assert.Equal(3u, gtimes);
+            Assert.Equal(0u, idx);
+            Assert.Equal(2u, times);
+        }
+    }
+
+    [Fact]
+    public void GTimesZeroSendsUntilStoppedAndRestoreDuringARunLeavesTheProcessAlive()
+    {
+        using (Port port = new Port(22))
+        {
+            ManualResetEventSlim finished = new ManualResetEventSlim();
+            GroupSend gs = NewGroup(port, 3, new uint[] { 1, 1 }, new uint[] { 1, 1 }, finished);
+            gs.StartGroupSend(3, 0, 0);
+            Thread.Sleep(300);
+            Assert.False(finished.IsSet);
+            gs.StopGroupSend(3);
+            Assert.True(finished.Wait(5000));
+            Assert.True(port.Received().Count > 4);
+
+            finished.Reset();
+            gs = NewGroup(port, 4, new uint[] { 1, 1 }, new uint[] { 1, 1 }, finished);
+            gs.StartGroupSend(4, 0, 0);
+            Thread.Sleep(100);
+            gs.Restore();
+            Assert.True(finished.Wait(5000));
+            // The test host outlives an unhandled exception on a thread, which ends the program:
+            // the group thread must have been ended by Restore's abort, not by a fault of its own.
+            Thread groupThread = ((Thread[])typeof(GroupSend).GetField("ThGroup", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gs))[0];
+            Assert.NotEqual((ThreadState)0, groupThread.ThreadState & (ThreadState.Aborted | ThreadState.AbortRequested));
+            port.Received();
+            Thread.Sleep(100);
+            Assert.Empty(port.Received());
+        }
+    }
+}
