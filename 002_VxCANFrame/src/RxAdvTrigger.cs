@@ -292,8 +292,8 @@ namespace VxCAN_Frame
                     // of the text.
                     if (a == Tx_QuickView.SelectionStart)
                     {
-                        string B = Tx_QuickView.Text.Substring(Tx_QuickView.Text.Length - Tx_QuickView.SelectionLength);
-                        Tx_QuickView.Text = "( " + Tx_QuickView.SelectedText.Trim() + ") " + B.Trim();
+                        string B = Tx_QuickView.Text.Substring(Tx_QuickView.SelectionLength);
+                        Tx_QuickView.Text = "( " + Tx_QuickView.SelectedText.Trim() + " ) " + B.Trim();
                     }
                     else
                     {
@@ -1062,7 +1062,7 @@ namespace VxCAN_Frame
             {
                 if (Tx_QuickView.SelectionStart == 0)
                 {
-                    if (Tx_QuickView.Text.Length >= 2)
+                    if (Tx_QuickView.Text.Length >= 3)
                         if (Tx_QuickView.Text.Substring(0, 3).Contains("AND") || Tx_QuickView.Text.Substring(0, 2).Contains("OR"))
                         {
                             Btn_Add.Enabled = true;
@@ -1107,7 +1107,7 @@ namespace VxCAN_Frame
                 {
                     if (Tx_QuickView.SelectionStart != Tx_QuickView.Text.Length)
                     {
-                        if (Tx_QuickView.Text.Substring(Tx_QuickView.SelectionStart, 3).Contains("AND") || Tx_QuickView.Text.Substring(Tx_QuickView.SelectionStart, 2).Contains("OR"))
+                        if (Tx_QuickView.Text.Substring(Tx_QuickView.SelectionStart).StartsWith("AND") || Tx_QuickView.Text.Substring(Tx_QuickView.SelectionStart).StartsWith("OR"))
                         {
                             Btn_Add.Enabled = true;
                             Btn_And.Enabled = false;
@@ -1174,12 +1174,12 @@ namespace VxCAN_Frame
                     Btn_CancelSelected.Enabled = false;
             }
 
-            // The final VerifyRule result overrides the Insert/Modify states set above. Unlike
-            // other handlers, Modify is enabled here even when no rule is being edited.
+            // The final VerifyRule result overrides the Insert/Modify states set above. As in the
+            // other handlers, Modify is enabled only while a rule is being edited.
             if (VerifyRule())
             {
                 Btn_InsertRule.Enabled = true;
-                Btn_ModifyRule.Enabled = true;
+                Btn_ModifyRule.Enabled = ModifyFlag;
                 CB_Event.Enabled = true;
             }
             else
@@ -1423,6 +1423,7 @@ namespace VxCAN_Frame
 
                 DGV_RxAdv["Relation", ModifyIndex].Value = Relation;
                 DGV_RxAdv["Action", ModifyIndex].Value = CB_Event.Text;
+                DGV_RxAdv["Remark", ModifyIndex].Value = Remark;
                 DGV_RxAdv["tColor", ModifyIndex].Value = triColor;
                 if (triColor != Color.Empty)
                 {
@@ -1574,7 +1575,7 @@ namespace VxCAN_Frame
                         if (Relation == -1)
                         {
                             DTRxAdv.DefaultView.Sort = "Relation DESC";
-                            Relation = Convert.ToInt16(DTRxAdv.Rows[0]["Relation"].ToString());
+                            Relation = Convert.ToInt16(DTRxAdv.DefaultView[0]["Relation"].ToString());
                             Relation++;
                             DTRxAdv.DefaultView.Sort = "";
                         }
@@ -1585,7 +1586,7 @@ namespace VxCAN_Frame
                         else
                         {
                             DTRxAdv.DefaultView.Sort = "Relation DESC";
-                            Relation = Convert.ToInt16(DTRxAdv.Rows[0]["Relation"].ToString());
+                            Relation = Convert.ToInt16(DTRxAdv.DefaultView[0]["Relation"].ToString());
                             Relation++;
                             DTRxAdv.DefaultView.Sort = "";
                         }
@@ -1618,14 +1619,13 @@ namespace VxCAN_Frame
         }
 
         /// <summary>
-        /// A click on any column except the first (Enable) and a "Modify" header starts editing
-        /// that row. While editing, the grid is disabled and other clicks are ignored. The Delete
-        /// branch below is reached only for a "Modify" header or column 0, because the first test
-        /// takes every other column.
+        /// A click on any column except the first (Enable) and the Delete buttons starts editing
+        /// that row. While editing, the grid is disabled and other clicks are ignored. A Delete
+        /// button removes the rule from DTRxAdv, the table the grid is bound to.
         /// </summary>
         private void DGV_RxAdv_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (DGV_RxAdv.Columns[e.ColumnIndex].HeaderText != "Modify" && e.ColumnIndex != 0)
+            if (DGV_RxAdv.Columns[e.ColumnIndex].HeaderText != "Delete" && e.ColumnIndex != 0)
             {
                 if (ModifyFlag == false)
                 {
@@ -1650,7 +1650,7 @@ namespace VxCAN_Frame
             else if (DGV_RxAdv.Columns[e.ColumnIndex].HeaderText == "Delete")
             {
                 if (ModifyFlag == false)
-                    DGV_RxAdv.Rows.RemoveAt(e.RowIndex);
+                    DTRxAdv.Rows.Remove(((DataRowView)DGV_RxAdv.Rows[e.RowIndex].DataBoundItem).Row);
             }
         }
 
