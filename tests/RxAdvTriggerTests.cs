@@ -224,6 +224,10 @@ public class RxAdvTriggerTests
         using (Dialog d = new Dialog(rules))
         {
             Assert.Equal(Color.FromArgb(255, 10, 20, 30), d.Grid["Remark", 0].Style.BackColor);
+            // Working out a new Send rule's Relation keeps the grid's colours.
+            d.Add("ID", "=", "002");
+            d.Action("Send", Dialog.Messages("Btn_Cancel"));
+            Assert.Equal(Color.FromArgb(255, 10, 20, 30), d.Grid["Remark", 0].Style.BackColor);
         }
     }
 }

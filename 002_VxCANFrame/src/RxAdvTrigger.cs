@@ -1574,10 +1574,8 @@ namespace VxCAN_Frame
                         Relation = Convert.ToInt16(DGV_RxAdv["Relation", ModifyIndex].Value.ToString());
                         if (Relation == -1)
                         {
-                            DTRxAdv.DefaultView.Sort = "Relation DESC";
-                            Relation = Convert.ToInt16(DTRxAdv.DefaultView[0]["Relation"].ToString());
+                            Relation = Convert.ToInt16(new DataView(DTRxAdv, "", "Relation DESC", DataViewRowState.CurrentRows)[0]["Relation"].ToString());
                             Relation++;
-                            DTRxAdv.DefaultView.Sort = "";
                         }
                     }
                     else
@@ -1585,10 +1583,8 @@ namespace VxCAN_Frame
                         if (DTRxAdv.Rows.Count == 0) Relation = 0;
                         else
                         {
-                            DTRxAdv.DefaultView.Sort = "Relation DESC";
-                            Relation = Convert.ToInt16(DTRxAdv.DefaultView[0]["Relation"].ToString());
+                            Relation = Convert.ToInt16(new DataView(DTRxAdv, "", "Relation DESC", DataViewRowState.CurrentRows)[0]["Relation"].ToString());
                             Relation++;
-                            DTRxAdv.DefaultView.Sort = "";
                         }
                     }
                     
