@@ -44,10 +44,11 @@ namespace VxCAN_Frame
             List<byte> GID = new List<byte>();
             List<DataRow[]> GroupMsgs = new List<DataRow[]>();
             // Select() leaves out deleted rows.
+            DataRow[] AllMsgs = AdvTxDt.Select();
             foreach (DataRow Rule in DTRxAdv.Select())
             {
                 if (!(bool)Rule["Enable"] || Rule["Action"].ToString() != "Send") continue;
-                DataRow[] Msgs = AdvTxDt.Select().Where(m => m["Relation"].Equals(Rule["Relation"])).ToArray();
+                DataRow[] Msgs = AllMsgs.Where(m => m["Relation"].Equals(Rule["Relation"])).ToArray();
                 if (Msgs.Length == 0) continue;
                 GID.Add(Convert.ToByte(Rule["Relation"]));
                 GroupMsgs.Add(Msgs);
