@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -53,6 +54,23 @@ class Dialog : IDisposable
     public void Select(int start, int length)
     {
         QuickView.Select(start, length);
+    }
+
+    // A drag with the left button, raised on the text box as the mouse does: pressed over the
+    // anchor (the text box puts the caret there), released with the selection as the mouse left it.
+    public void Drag(int anchor, int start, int length)
+    {
+        Point at = QuickView.GetPositionFromCharIndex(anchor);
+        MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, at.X + 1, at.Y + 1, 0);
+        Raise("OnMouseDown", left);
+        Select(start, length);
+        Raise("OnMouseMove", left);
+        Raise("OnMouseUp", left);
+    }
+
+    void Raise(string name, MouseEventArgs e)
+    {
+        typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(QuickView, new object[] { e });
     }
 
     // Picks an action; Color and Send open their modal dialog, which answer closes.

@@ -111,6 +111,34 @@ public class RxAdvTriggerTests
     }
 
     [Fact]
+    public void DragToTheRightSnapsToWholeTokens()
+    {
+        using (Dialog d = new Dialog())
+        {
+            d.Add("ID", "=", "001");
+            d.Click("Btn_And");
+            d.Add("ID", "=", "002");
+            d.Click("Btn_Or");
+            d.Add("ID", "=", "003");
+            Action<int, int, int, string> drags = (anchor, start, length, selected) =>
+            {
+                d.Drag(anchor, start, length);
+                Assert.Equal(selected, d.QuickView.SelectedText);
+            };
+            drags(13, 13, 8, "ID='002'");
+            drags(14, 14, 6, "ID='002'");
+            drags(13, 13, 10, "ID='002' OR");
+            drags(0, 0, 21, "ID='001' AND ID='002'");
+            drags(0, 0, 20, "ID='001' AND ID='002'");
+            drags(25, 25, 8, "ID='003'");
+
+            d.Drag(13, 13, 8);
+            d.Click("Btn_Parenthesis");
+            Assert.Equal("ID='001' AND ( ID='002' ) OR ID='003'", d.QuickView.Text);
+        }
+    }
+
+    [Fact]
     public void VerifyRuleAcceptsOnlyWellFormedRules()
     {
         using (Dialog d = new Dialog())

@@ -1270,7 +1270,8 @@ namespace VxCAN_Frame
             else
             {
                 // The drag went right: the start snaps to the beginning of the token under the
-                // anchor. The end is then snapped to a token boundary.
+                // anchor. The end is pushed to the end of the token in which the drag ended, and the
+                // length is counted from the new start.
                 for (int i = 0; i < SplitRules.Length; i++)
                 {
                     Count1 += SplitRules[i].Length;
@@ -1295,10 +1296,7 @@ namespace VxCAN_Frame
                     Count1 += SplitRules[i].Length;
                     if (SelectedLength <= Count1)
                     {
-                        Count1 -= SplitRules[i].Length;
-
-                        if (Tx_QuickView.SelectionLength > Count1) Count1 += SplitRules[i].Length;
-                        if (Tx_QuickView.SelectionLength == Count1) Count1--;
+                        Count1 -= Tx_QuickView.SelectionStart;
                         if (Count1 < 0) Count1 = 0;
 
                         Tx_QuickView.SelectionLength = Count1;
@@ -1307,7 +1305,8 @@ namespace VxCAN_Frame
                     Count1++;
                     if (SelectedLength <= Count1)
                     {
-                        Count1--;
+                        Count1 -= Tx_QuickView.SelectionStart + 1;
+                        if (Count1 < 0) Count1 = 0;
                         Tx_QuickView.SelectionLength = Count1;
 
                         break;
