@@ -174,7 +174,7 @@ namespace VxCAN_DotNET
         // Vx_PISOCAN.dll : APIs for PISOCAN, PEXCAN, PCMCAN series
         // ======================================================================
         [DllImport("Vx_PISOCAN.dll")]
-        public static extern uint Vx_PISOCAN_GroupSendStart();
+        public static extern uint Vx_PISOCAN_GroupSendStart(byte VxCANPort, byte GroupID);
         /// <summary>
         /// Binds to Vx_I7540D.dll, so that library must be loadable when this method is first
         /// called.
