@@ -26,9 +26,12 @@ public class GroupSendTests
             ManualResetEventSlim finished = new ManualResetEventSlim();
             GroupSend gs = NewGroup(port, 7, new uint[] { 2, 1 }, new uint[] { 0, 0 }, finished);
 
-            gs.StartGroupSend(7, 3, 0);
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            gs.StartGroupSend(7, 3, 300);
 
             Assert.True(finished.Wait(5000));
+            // GInterval is waited between the passes.
+            Assert.True(watch.ElapsedMilliseconds >= 600, watch.ElapsedMilliseconds + " ms");
             string a = "101 1 AA", b = "202 1 BB";
             Assert.Equal(new[] { a, a, b, a, a, b, a, a, b }, port.Received());
             uint gtimes = 0, idx = 9, times = 0;

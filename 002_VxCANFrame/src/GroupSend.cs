@@ -101,7 +101,6 @@ namespace VxCAN_Frame
                     break;
                 }
             }
-            sGroupMsg[hw].StopFlag = 0; //Group Send Start
             uint gt = sGroupMsg[hw].GTimes;           
             uint stu = 0;
             uint mc = MsgCnt[hw];
@@ -166,8 +165,9 @@ namespace VxCAN_Frame
                     long t = ((lg2 - lg3) * 1000 / lg1); 
 
                     // Interval is read from the frame that is next to send, since IdxMsg may
-                    // already have moved on.
-                    if (t >= sGroupMsg[hw].sCANMsg[IdxMsg].Interval)
+                    // already have moved on. After a full pass that is not the last, the group's
+                    // GInterval is waited as well.
+                    if (t >= sGroupMsg[hw].sCANMsg[IdxMsg].Interval + (ftime && gt != 1 ? sGroupMsg[hw].GInterval : 0))
                         break;
                 }
 
@@ -248,6 +248,7 @@ namespace VxCAN_Frame
             {
                 if (ThGroup[i].Name == _GID.ToString())
                 {
+                    sGroupMsg[i].StopFlag = 0; //Group Send Start
                     sGroupMsg[i].GTimes=_GTimes;
                     sGroupMsg[i].GInterval=_GInterval;
                     ThGroup[i].Start((Object)_GID); //Start   
@@ -257,6 +258,7 @@ namespace VxCAN_Frame
             // Each start creates its own watcher, so with several starts FinishSend may be raised
             // more than once.
             Thread tt = new Thread(new ThreadStart(DoChkThread));
+            tt.IsBackground = true;
             tt.Start();
             
             return 0;
@@ -282,7 +284,7 @@ namespace VxCAN_Frame
                if (flag == false)
                {
                    //Send Finish ...
-                   FinishSend();
+                   if (FinishSend != null) FinishSend();
                    break;
                }
                Thread.Sleep(10);
