@@ -107,6 +107,7 @@ public class RxAdvTriggerTests
             d.Select(2, 8);
             d.Click("Btn_Backspace");
             Assert.Equal("( )", d.QuickView.Text);
+            Assert.False(d.Enabled("Btn_InsertRule"));
         }
     }
 
@@ -155,11 +156,13 @@ public class RxAdvTriggerTests
             Assert.False(verifies("( ID='001' AND ID='002'"));
             Assert.False(verifies("ID='001' ID='002'"));
             Assert.False(verifies("ID='001' AND OR ID='002'"));
+            Assert.False(verifies("IX='001' AND ID='002'"));
 
-            // A value that is not hex is reported in a message box.
+            // A value that is not hex is reported in a message box, and a good condition after it
+            // does not make the rule valid.
             string reported = null;
             Dialog.OnModal(f => { reported = f.Text; f.Close(); });
-            Assert.False(verifies("Data0=''"));
+            Assert.False(verifies("Data0='' OR Data1='01'"));
             Assert.NotNull(reported);
         }
     }
@@ -232,6 +235,13 @@ public class RxAdvTriggerTests
             d.Click("Btn_InsertRule");
             d.Add("ID", "=", "002");
             d.Click("Btn_InsertRule");
+            // A header click (row -1, as .NET raises it; Mono's grid raises none) neither deletes
+            // nor loads a rule.
+            MethodInfo cellClick = typeof(RxAdvTrigger).GetMethod("DGV_RxAdv_CellClick", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (string column in new[] { "Delete", "Condition" })
+                cellClick.Invoke(d.Form, new object[] { d.Grid, new DataGridViewCellEventArgs(d.Grid.Columns[column].Index, -1) });
+            Assert.Equal(2, d.Rules.Rows.Count);
+            Assert.False(d.Enabled("Btn_ModifyRule"));
             d.CellClick("Delete", 0);
             Assert.Equal(new object[] { "ID='002' " }, d.Rules.Select().Select(r => r["Condition"]));
             Assert.Equal(1, d.Grid.Rows.Count);

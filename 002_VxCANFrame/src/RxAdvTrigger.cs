@@ -550,8 +550,7 @@ namespace VxCAN_Frame
                             break;
                         case ")":
                             // A closing parenthesis that is not the last token must be followed by
-                            // AND, OR or another ")". Note that the next token's check can
-                            // overwrite result.
+                            // AND, OR or another ")".
                             if (i != Rules.Length - 1)
                                 if (Rules[i + 1] != "AND" && Rules[i + 1] != "OR" && Rules[i + 1] != ")")
                                     result = false;
@@ -559,7 +558,7 @@ namespace VxCAN_Frame
                                     result = true;
                             break;
                         case "I":
-                            if (!Rules[i].Contains("ID")) result = false;
+                            if (!Rules[i].Contains("ID")) return false;
                             bStr1 = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
@@ -595,8 +594,7 @@ namespace VxCAN_Frame
                             {
                                 // The value is only checked to be parsable as hexadecimal, and the
                                 // parsed number is discarded. A parse failure shows the exception
-                                // text and marks the rule invalid, but the loop keeps checking the
-                                // remaining tokens.
+                                // text and marks the rule invalid.
                                 int ID = System.Convert.ToInt32(strID, 16);
                             }
                             catch (Exception s)
@@ -606,7 +604,7 @@ namespace VxCAN_Frame
                             }
                             break;
                         case "M":
-                            if (!Rules[i].Contains("Mode")) result = false;
+                            if (!Rules[i].Contains("Mode")) return false;
                             bStr1 = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
@@ -643,7 +641,7 @@ namespace VxCAN_Frame
                             }
                             break;
                         case "R":
-                            if (!Rules[i].Contains("RTR")) result = false;
+                            if (!Rules[i].Contains("RTR")) return false;
                             bStr1 = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
@@ -681,7 +679,7 @@ namespace VxCAN_Frame
                             }
                             break;
                         case "L":
-                            if (!Rules[i].Contains("Length")) result = false;
+                            if (!Rules[i].Contains("Length")) return false;
                             bStr1 = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
@@ -719,7 +717,7 @@ namespace VxCAN_Frame
                             }
                             break;
                         case "D":
-                            if (!Rules[i].Contains("Data")) result = false;
+                            if (!Rules[i].Contains("Data")) return false;
                             bStr1 = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
@@ -765,12 +763,15 @@ namespace VxCAN_Frame
                         default:
                             break;
                     }
+                    // A token that failed its checks rejects the rule, so that a later token
+                    // cannot set result back to true.
+                    if (!result) return false;
                 }
             }
 
             // This final pass skips parentheses and checks that conditions and operators
             // alternate. Two conditions or two operators next to each other end validation with
-            // false. The result of this pass decides the return value whenever it sees a pair.
+            // false, and parentheses with no condition in them are no rule.
             string tmp = string.Empty;
 
             for (int i = 0; i < Rules.Length; i++)
@@ -817,6 +818,7 @@ namespace VxCAN_Frame
                     }
                 }
             }
+            if (tmp == string.Empty) return false;
             GC.Collect();
             return result;
         }
@@ -912,11 +914,13 @@ namespace VxCAN_Frame
                                 Count1++;
                             }
 
-                            // The matching "(" for a selected ")" is taken as the nearest "(" at
-                            // or before it.
+                            // The matching "(" for a selected ")" is the nearest "(" before it
+                            // that no ")" in between has closed.
+                            int Depth = 0;
                             for (int i = Pos1; i >= 0; i--)
                             {
-                                if (SplitRules[i] == "(")
+                                if (SplitRules[i] == ")") Depth++;
+                                if (SplitRules[i] == "(" && --Depth == 0)
                                 {
                                     Pos2 = i;
                                     break;
@@ -955,29 +959,17 @@ namespace VxCAN_Frame
                                 Count1++;
                             }
 
-                            int LeftCount = 0; int RightCount = 0; int xPos = 0;
-                            // For a selected "(", its ordinal among all "(" tokens is counted, and
-                            // the ")" with the same ordinal is removed. For "( ( A ) )", the first
-                            // "(" pairs with the first ")".
-                            for (int i = 0; i < SplitRules.Length; i++)
+                            int LeftCount = 0; int RightCount = 0;
+                            // For a selected "(", the tokens after it are counted, and the first
+                            // ")" that closes as many "(" as were opened is removed. For
+                            // "( ( A ) OR B )", the first "(" pairs with the last ")".
+                            for (int i = Pos1; i < SplitRules.Length; i++)
                             {
-                                if (SplitRules[i] == "(")
-                                {
-                                    LeftCount++;
-                                    if (i == Pos1)
-                                    {
-                                        xPos = LeftCount;
-                                        break;
-                                    }
-                                }
-                            }
-
-                            for (int i = 0; i < SplitRules.Length; i++)
-                            {
+                                if (SplitRules[i] == "(") LeftCount++;
                                 if (SplitRules[i] == ")")
                                 {
                                     RightCount++;
-                                    if(RightCount == xPos)
+                                    if(RightCount == LeftCount)
                                     {
                                         Pos2 = i; 
                                         break;
@@ -1590,6 +1582,7 @@ namespace VxCAN_Frame
                     _TriggerSendConfig.Relation = Relation;
 
                     _TriggerSendConfig.ShowDialog();
+                    _TriggerSendConfig.Dispose();
 
                     triColor = Color.White;
                     Remark = "Trigger to Send messages";
@@ -1616,10 +1609,12 @@ namespace VxCAN_Frame
         /// <summary>
         /// A click on any column except the first (Enable) and the Delete buttons starts editing
         /// that row. While editing, the grid is disabled and other clicks are ignored. A Delete
-        /// button removes the rule from DTRxAdv, the table the grid is bound to.
+        /// button removes the rule from DTRxAdv, the table the grid is bound to. A click on a
+        /// column header (row -1) is left to the grid.
         /// </summary>
         private void DGV_RxAdv_CellClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0) return;
             if (DGV_RxAdv.Columns[e.ColumnIndex].HeaderText != "Delete" && e.ColumnIndex != 0)
             {
                 if (ModifyFlag == false)
