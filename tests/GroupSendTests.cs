@@ -50,11 +50,17 @@ public class GroupSendTests
         {
             ManualResetEventSlim finished = new ManualResetEventSlim();
             GroupSend gs = NewGroup(port, 3, new uint[] { 1, 1 }, new uint[] { 1, 1 }, finished);
+            // The watcher that raises FinishSend must not keep the program from ending while an
+            // endless group runs.
+            ManualResetEventSlim watched = new ManualResetEventSlim();
+            bool background = false;
+            gs.FinishSend += () => { background = Thread.CurrentThread.IsBackground; watched.Set(); };
             gs.StartGroupSend(3, 0, 0);
             Thread.Sleep(300);
             Assert.False(finished.IsSet);
             gs.StopGroupSend(3);
-            Assert.True(finished.Wait(5000));
+            Assert.True(finished.Wait(5000) && watched.Wait(5000));
+            Assert.True(background);
             Assert.True(port.Received().Count > 4);
 
             finished.Reset();
