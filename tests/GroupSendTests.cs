@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using VxCAN_Frame;
@@ -40,6 +41,20 @@ public class GroupSendTests
             Assert.Equal(3u, gtimes);
             Assert.Equal(0u, idx);
             Assert.Equal(2u, times);
+
+            // With GTimes 0 the gap still comes once a pass, not before every frame.
+            gs = NewGroup(port, 8, new uint[] { 1, 1 }, new uint[] { 0, 0 }, finished);
+            gs.StartGroupSend(8, 0, 400);
+            List<string> frames = new List<string>();
+            for (int i = 0; i < 500 && frames.Count < 3; i++)
+            {
+                Thread.Sleep(10);
+                frames.AddRange(port.Received());
+            }
+            Thread.Sleep(200);
+            frames.AddRange(port.Received());
+            gs.StopGroupSend(8);
+            Assert.Equal(new[] { a, b, a, b }, frames);
         }
     }
 

@@ -185,6 +185,10 @@ namespace VxCAN_Frame
                         }
                     }
                 }
+                else
+                {
+                    ftime = false;
+                }
             }
             for (int i = 0; i < GroupCnt; i++)
             {
