@@ -90,95 +90,95 @@ namespace VxCAN_Frame
         /// Group Msg Send
         private void DoGroupSend(object _GID)
         {
-            int  hw = 0;
+            int idxGroup = 0;
             for (int i = 0; i < GroupCnt; i++)
             {
                 // Threads only get the GID as a string, so the group slot is found by matching it
                 // back; an unmatched GID falls through to slot 0.
                 if (sGroupMsg[i].GID == Convert.ToByte(_GID.ToString()))
                 {
-                    hw = i;
+                    idxGroup = i;
                     break;
                 }
             }
-            uint gt = sGroupMsg[hw].GTimes;           
+            uint gt = sGroupMsg[idxGroup].GTimes;           
             uint stu = 0;
-            uint mc = MsgCnt[hw];
+            uint mc = MsgCnt[idxGroup];
             uint IdxMsg = 0;
             // Reads frame 0 of the group, so SetGroupMsg must have been called for this GID with
             // at least one frame before StartGroupSend.
-            uint tms = sGroupMsg[hw].sCANMsg[IdxMsg].Times;
+            uint tms = sGroupMsg[idxGroup].sCANMsg[IdxMsg].Times;
 
-            long lg1 = 0;
-            long lg2 = 0;
-            long lg3 = 0;
-            QueryPerformanceFrequency(ref lg1);
+            long freq = 0;
+            long now = 0;
+            long start = 0;
+            QueryPerformanceFrequency(ref freq);
             bool ftime = false;
             // Loop runs until StopGroupSend sets StopFlag or GTimes passes are done; GTimes of 0
             // repeats the group until stopped.
-            while (sGroupMsg[hw].StopFlag == 0)
+            while (sGroupMsg[idxGroup].StopFlag == 0)
             {
                 //Send Frame    
-                 stu = VxCAN_DotNET.VxCAN_DotNET.VxCAN_Send(VxCANPort, sGroupMsg[hw].sCANMsg[IdxMsg].ID, sGroupMsg[hw].sCANMsg[IdxMsg].Mode,
-                                                           sGroupMsg[hw].sCANMsg[IdxMsg].RTR, sGroupMsg[hw].sCANMsg[IdxMsg].Len, sGroupMsg[hw].sCANMsg[IdxMsg].Data);                
+                 stu = VxCAN_DotNET.VxCAN_DotNET.VxCAN_Send(VxCANPort, sGroupMsg[idxGroup].sCANMsg[IdxMsg].ID, sGroupMsg[idxGroup].sCANMsg[IdxMsg].Mode,
+                                                           sGroupMsg[idxGroup].sCANMsg[IdxMsg].RTR, sGroupMsg[idxGroup].sCANMsg[IdxMsg].Len, sGroupMsg[idxGroup].sCANMsg[IdxMsg].Data);                
                 // A nonzero status from VxCAN_Send leaves the frame and its count unchanged, so
                 // that frame is retried after its interval.
-                if (stu == 0)
+                if (stu == VxCAN_DotNET.VxCAN_DotNET.VxCAN_NoError)
                 {
                     // A frame with Times of 0 is never counted down, so the group stays on that
                     // frame until it is stopped.
-                    if (sGroupMsg[hw].sCANMsg[IdxMsg].Times != 0)
+                    if (sGroupMsg[idxGroup].sCANMsg[IdxMsg].Times != 0)
                     {
                         tms--;
                         // WorkTimes counts completed sends, e.g. Times 5 with tms now 3 gives 2.
-                        sGroupMsg[hw].sCANMsg[IdxMsg].WorkTimes = sGroupMsg[hw].sCANMsg[IdxMsg].Times - tms;
+                        sGroupMsg[idxGroup].sCANMsg[IdxMsg].WorkTimes = sGroupMsg[idxGroup].sCANMsg[IdxMsg].Times - tms;
                         if (tms == 0)
                         {
                             IdxMsg++;
                             if (IdxMsg == mc)
                             {
                                 IdxMsg = 0;
-                                sGroupMsg[hw].CurrentMsgIdx = 0;
-                                tms = sGroupMsg[hw].sCANMsg[IdxMsg].Times;
+                                sGroupMsg[idxGroup].CurrentMsgIdx = 0;
+                                tms = sGroupMsg[idxGroup].sCANMsg[IdxMsg].Times;
                                 // Marks one full pass over all frames; the group pass counter is
                                 // stepped below, after the interval wait.
                                 ftime = true;
                             }
                             else
                             {
-                                sGroupMsg[hw].CurrentMsgIdx = IdxMsg;
-                                tms = sGroupMsg[hw].sCANMsg[IdxMsg].Times;
+                                sGroupMsg[idxGroup].CurrentMsgIdx = IdxMsg;
+                                tms = sGroupMsg[idxGroup].sCANMsg[IdxMsg].Times;
                             }
                         }
                     }
                 }
 
-                QueryPerformanceCounter(ref lg3);
-                while (sGroupMsg[hw].StopFlag == 0)
+                QueryPerformanceCounter(ref start);
+                while (sGroupMsg[idxGroup].StopFlag == 0)
                 {
                     // Sleeps in 3 ms steps, so the real gap is rounded up to a multiple of about 3
                     // ms or more, never shorter than Interval.
                     Thread.Sleep(3);
-                    QueryPerformanceCounter(ref lg2);
+                    QueryPerformanceCounter(ref now);
                     // Elapsed milliseconds from counter ticks, e.g. 30000 ticks at 10000000 per
                     // second gives 3.
-                    long t = ((lg2 - lg3) * 1000 / lg1); 
+                    long t = ((now - start) * 1000 / freq); 
 
                     // Interval is read from the frame that is next to send, since IdxMsg may
                     // already have moved on. After a full pass that is not the last, the group's
                     // GInterval is waited as well.
-                    if (t >= sGroupMsg[hw].sCANMsg[IdxMsg].Interval + (ftime && gt != 1 ? sGroupMsg[hw].GInterval : 0))
+                    if (t >= sGroupMsg[idxGroup].sCANMsg[IdxMsg].Interval + (ftime && gt != 1 ? sGroupMsg[idxGroup].GInterval : 0))
                         break;
                 }
 
-                if (sGroupMsg[hw].GTimes != 0)
+                if (sGroupMsg[idxGroup].GTimes != 0)
                 {
                     if (ftime == true)
                     {
                         ftime = false;
                         gt--;
                         // GWorkTimes counts finished passes, e.g. GTimes 4 with gt now 1 gives 3.
-                        sGroupMsg[hw].GWorkTimes = sGroupMsg[hw].GTimes - gt;
+                        sGroupMsg[idxGroup].GWorkTimes = sGroupMsg[idxGroup].GTimes - gt;
                         if (gt == 0)
                         {
                             break;
@@ -204,7 +204,7 @@ namespace VxCAN_Frame
             }  
         }
      
-        /// SendGrounpMsg 
+        /// Set Group Msg
         public uint SetGroupMsg(uint  _MsgCnt, byte _GID, uint[] _TxID, byte[] _TxMode, byte[] _TxRTR, byte[] _TxLen,
                                   byte[,] _TxData, uint[] _Times,uint[] _Interval)
         {            
@@ -255,15 +255,15 @@ namespace VxCAN_Frame
                     sGroupMsg[i].StopFlag = 0; //Group Send Start
                     sGroupMsg[i].GTimes=_GTimes;
                     sGroupMsg[i].GInterval=_GInterval;
-                    ThGroup[i].Start((Object)_GID); //Start   
+                    ThGroup[i].Start(_GID); //Start   
                 }
                 Thread.Sleep(0);
             }
             // Each start creates its own watcher, so with several starts FinishSend may be raised
             // more than once.
-            Thread tt = new Thread(new ThreadStart(DoChkThread));
-            tt.IsBackground = true;
-            tt.Start();
+            Thread ThChk = new Thread(new ThreadStart(DoChkThread));
+            ThChk.IsBackground = true;
+            ThChk.Start();
             
             return 0;
         }
@@ -297,7 +297,7 @@ namespace VxCAN_Frame
            GC.Collect();
        }
 
-        /// SEND
+        /// STOP
         public uint StopGroupSend(byte _GID)
         {
             for (int i = 0; i < GroupCnt; i++)
