@@ -30,26 +30,26 @@ namespace VxCAN_Frame
         private Button Btn_CancelSelected;
         private DataGridView DGV_RxAdv;
         private Button Btn_SaveSetting;
-        DataTable k;
+        DataTable dtRxAdv;
 
         public DataTable DTRxAdv
         {
-            get { return k; }
-            set { k = value; }
+            get { return dtRxAdv; }
+            set { dtRxAdv = value; }
         }
-         DataTable l;
+        DataTable advTxDt;
 
-         public DataTable AdvTxDt
-         {
-             get { return l; }
-             set { l = value; }
-         }
+        public DataTable AdvTxDt
+        {
+            get { return advTxDt; }
+            set { advTxDt = value; }
+        }
         private bool ModifyFlag = false;
         private int ModifyIndex = 0;
         private string Remark = string.Empty;
         private Int16 Relation = -1;
         private int LastStartPosition = 0;
-        private bool CtrlFlag = false;
+        private bool DragFlag = false;
         private int TriggerIdx = 0;
         private Color triColor = new Color();
         private ComboBox CB_mode;
@@ -60,7 +60,7 @@ namespace VxCAN_Frame
             InitializeComponent();
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void RxAdvTrigger_Load(object sender, EventArgs e)
         {
             Btn_Add.Enabled = true;
             Btn_And.Enabled = false;
@@ -172,13 +172,11 @@ namespace VxCAN_Frame
                     // (255), 11 holds R (10), 14 holds G (20) and 17 holds B (30). Any change to
                     // the Remark2 format string in Btn_InsertRule_Click or Btn_ModifyRule_Click
                     // moves these indexes.
-                    int cR = Convert.ToUInt16(str.Split('[', ']', '=', 'C', 'o', 'l', 'r', 'A', 'R', 'G', 'B', ',').GetValue(8));
-                    int cG = Convert.ToUInt16(str.Split('[', ']', '=', 'C', 'o', 'l', 'r', 'A', 'R', 'G', 'B', ',').GetValue(11));
-                    int cB = Convert.ToUInt16(str.Split('[', ']', '=', 'C', 'o', 'l', 'r', 'A', 'R', 'G', 'B', ',').GetValue(14));
-                    int cA = Convert.ToUInt16(str.Split('[', ']', '=', 'C', 'o', 'l', 'r', 'A', 'R', 'G', 'B', ',').GetValue(17));
-                    // Color.FromArgb takes alpha first, so the piece at index 8 (the A value, held
-                    // in cR) goes in as alpha. The call rebuilds A, R, G, B in that order.
-                    DGV_RxAdv["Remark", i].Style.BackColor = Color.FromArgb(cR, cG, cB, cA);
+                    int cA = Convert.ToUInt16(str.Split('[', ']', '=', 'C', 'o', 'l', 'r', 'A', 'R', 'G', 'B', ',').GetValue(8));
+                    int cR = Convert.ToUInt16(str.Split('[', ']', '=', 'C', 'o', 'l', 'r', 'A', 'R', 'G', 'B', ',').GetValue(11));
+                    int cG = Convert.ToUInt16(str.Split('[', ']', '=', 'C', 'o', 'l', 'r', 'A', 'R', 'G', 'B', ',').GetValue(14));
+                    int cB = Convert.ToUInt16(str.Split('[', ']', '=', 'C', 'o', 'l', 'r', 'A', 'R', 'G', 'B', ',').GetValue(17));
+                    DGV_RxAdv["Remark", i].Style.BackColor = Color.FromArgb(cA, cR, cG, cB);
                 }
             }
 
@@ -286,11 +284,7 @@ namespace VxCAN_Frame
             {
                 if (Tx_QuickView.SelectionLength != Tx_QuickView.Text.Length)
                 {
-                    int a = 0;
-
-                    // a is always 0, so this branch handles a selection that starts at the front
-                    // of the text.
-                    if (a == Tx_QuickView.SelectionStart)
+                    if (Tx_QuickView.SelectionStart == 0)
                     {
                         string B = Tx_QuickView.Text.Substring(Tx_QuickView.SelectionLength);
                         Tx_QuickView.Text = "( " + Tx_QuickView.SelectedText.Trim() + " ) " + B.Trim();
@@ -595,11 +589,11 @@ namespace VxCAN_Frame
                                 // The value is only checked to be parsable as hexadecimal, and the
                                 // parsed number is discarded. A parse failure shows the exception
                                 // text and marks the rule invalid.
-                                int ID = System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strID, 16);
                             }
                             catch (Exception s)
                             {
-                                MessageBox.Show(s.Message.ToString());
+                                MessageBox.Show(s.Message);
                                 result = false;
                             }
                             break;
@@ -632,11 +626,11 @@ namespace VxCAN_Frame
 
                             try
                             {
-                                int ID = System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strID, 16);
                             }
                             catch (Exception s)
                             {
-                                MessageBox.Show(s.Message.ToString());
+                                MessageBox.Show(s.Message);
                                 result = false;
                             }
                             break;
@@ -670,11 +664,11 @@ namespace VxCAN_Frame
 
                             try
                             {
-                                int ID = System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strID, 16);
                             }
                             catch (Exception s)
                             {
-                                MessageBox.Show(s.Message.ToString());
+                                MessageBox.Show(s.Message);
                                 result = false;
                             }
                             break;
@@ -708,11 +702,11 @@ namespace VxCAN_Frame
 
                             try
                             {
-                                int ID = System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strID, 16);
                             }
                             catch (Exception s)
                             {
-                                MessageBox.Show(s.Message.ToString());
+                                MessageBox.Show(s.Message);
                                 result = false;
                             }
                             break;
@@ -746,11 +740,11 @@ namespace VxCAN_Frame
 
                             try
                             {
-                                int ID = System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strID, 16);
                             }
                             catch (Exception s)
                             {
-                                MessageBox.Show(s.Message.ToString());
+                                MessageBox.Show(s.Message);
                                 result = false;
                             }
                             break;
@@ -825,8 +819,8 @@ namespace VxCAN_Frame
 
         /// <summary>
         /// A rule is appended with Enable set to true. The colour is stored twice: as a Color in
-        /// tColor and as text in Remark2, which Form1_Load parses back. Relation links the rule to
-        /// rows in AdvTxDt; -1 is used for actions other than Send.
+        /// tColor and as text in Remark2, which RxAdvTrigger_Load parses back. Relation links the
+        /// rule to rows in AdvTxDt; -1 is used for actions other than Send.
         /// </summary>
         private void Btn_InsertRule_Click(object sender, EventArgs e)
         {
@@ -1190,7 +1184,7 @@ namespace VxCAN_Frame
         {
             if (e.Button == MouseButtons.Left)
             {
-                CtrlFlag = true;
+                DragFlag = true;
             }
         }
 
@@ -1203,7 +1197,7 @@ namespace VxCAN_Frame
         {
             int Count1 = 0;
             string[] SplitRules = Tx_QuickView.Text.Split(' ');
-            int SelectedLength = Tx_QuickView.SelectionStart + Tx_QuickView.SelectionLength;
+            int SelectedEnd = Tx_QuickView.SelectionStart + Tx_QuickView.SelectionLength;
 
             // The drag went left: the anchor is pushed to the end of its token, and the new start
             // is pulled back to the start of its token. For "ID='1' AND" with the anchor at 8, the
@@ -1286,7 +1280,7 @@ namespace VxCAN_Frame
                 for (int i = 0; i < SplitRules.Length; i++)
                 {
                     Count1 += SplitRules[i].Length;
-                    if (SelectedLength <= Count1)
+                    if (SelectedEnd <= Count1)
                     {
                         Count1 -= Tx_QuickView.SelectionStart;
                         if (Count1 < 0) Count1 = 0;
@@ -1295,7 +1289,7 @@ namespace VxCAN_Frame
                         break;
                     }
                     Count1++;
-                    if (SelectedLength <= Count1)
+                    if (SelectedEnd <= Count1)
                     {
                         Count1 -= Tx_QuickView.SelectionStart + 1;
                         if (Count1 < 0) Count1 = 0;
@@ -1375,10 +1369,10 @@ namespace VxCAN_Frame
 
         private void Tx_QuickView_MouseUp(object sender, MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Left && CtrlFlag)
+            if (e.Button == MouseButtons.Left && DragFlag)
             {
                 HandleSelected();
-                CtrlFlag = false;
+                DragFlag = false;
             }
         }
 
@@ -1399,11 +1393,9 @@ namespace VxCAN_Frame
                     {
                         DataView dv = new DataView(AdvTxDt);
                         dv.RowFilter = "Relation = '" + DGV_RxAdv["Relation", ModifyIndex].Value.ToString() + "'";
-                        Int32 i = dv.Count;
-
                         // Rows are deleted from the end of the view backwards, because deleting
                         // through a filtered DataView shrinks it and shifts the later indexes.
-                        for (int j = i - 1; j >= 0; j--)
+                        for (int j = dv.Count - 1; j >= 0; j--)
                         {
                             dv.Delete(j);
                         }
@@ -2103,7 +2095,7 @@ namespace VxCAN_Frame
             this.Controls.Add(this.CB_Type);
             this.Name = "RxAdvTrigger";
             this.Text = "Advanced Reception";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.RxAdvTrigger_Load);
             ((System.ComponentModel.ISupportInitialize)(this.DGV_RxAdv)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
