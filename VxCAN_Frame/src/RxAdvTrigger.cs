@@ -518,20 +518,20 @@ namespace VxCAN_Frame
             // must be its own space-separated token. A rule may not start or end with AND or OR.
             if (Rules[0] == "AND" || Rules[0] == "OR" || Rules[Rules.Length - 1] == "AND" || Rules[Rules.Length - 1] == "OR") return false;
 
-            int bCnt1 = 0;
-            int bCnt2 = 0;
-            int bStr1 = 0;
-            int bEnd1 = 0;
-            string strID = string.Empty;
+            int OpenCount = 0;
+            int CloseCount = 0;
+            int QuoteCount = 0;
+            int TokenLength = 0;
+            string strValue = string.Empty;
 
             for (int i = 0; i < Rules.Length; i++)
             {
-                if (Rules[i] == "(") bCnt1++;
-                if (Rules[i] == ")") bCnt2++;
+                if (Rules[i] == "(") OpenCount++;
+                if (Rules[i] == ")") CloseCount++;
             }
             // Only the counts of "(" and ")" are compared here, so ") (" passes this step.
             // Ordering is left to the later checks.
-            if (bCnt1 == bCnt2) result = true;
+            if (OpenCount == CloseCount) result = true;
             else return result;
 
             for (int i = 0; i < Rules.Length; i++)
@@ -553,17 +553,17 @@ namespace VxCAN_Frame
                             break;
                         case "I":
                             if (!Rules[i].Contains("ID")) return false;
-                            bStr1 = 0;
+                            QuoteCount = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
                                 if (Rules[i].Substring(j, 1) == "'")
                                 {
-                                    bStr1++;
+                                    QuoteCount++;
                                 }
                             }
                             // A condition must hold exactly one quoted value. Any other quote
                             // count rejects the whole rule at once.
-                            if (bStr1 != 2) return false;
+                            if (QuoteCount != 2) return false;
 
                             if (Rules[i].Contains("=") || Rules[i].Contains("<") || Rules[i].Contains(">") || Rules[i].Contains("<=") || Rules[i].Contains(">="))
                                 result = true;
@@ -574,22 +574,22 @@ namespace VxCAN_Frame
                             // the condition is rejected.
                             if (Rules[i].Substring(Rules[i].Length - 1) == "=" || Rules[i].Substring(Rules[i].Length - 1) == ">" || Rules[i].Substring(Rules[i].Length - 1) == "<")
                                 result = false;
-                            strID = string.Empty;
-                            bEnd1 = Rules[i].Length;
+                            strValue = string.Empty;
+                            TokenLength = Rules[i].Length;
                             // Each token has the form Name, operator, a quote, the value, then a
                             // closing quote. The value is cut out by fixed offsets. For example,
                             // "ID='1A3'" has length 8, so Substring(4, 3) gives "1A3". "ID>='1A3'"
                             // has length 9, so Substring(5, 3) gives the same value. Two-character
                             // operators shift the start by one.
-                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strID = Rules[i].Substring(5, bEnd1 - 6);
-                            else strID = Rules[i].Substring(4, bEnd1 - 5);
+                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strValue = Rules[i].Substring(5, TokenLength - 6);
+                            else strValue = Rules[i].Substring(4, TokenLength - 5);
 
                             try
                             {
                                 // The value is only checked to be parsable as hexadecimal, and the
                                 // parsed number is discarded. A parse failure shows the exception
                                 // text and marks the rule invalid.
-                                System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strValue, 16);
                             }
                             catch (Exception s)
                             {
@@ -599,15 +599,15 @@ namespace VxCAN_Frame
                             break;
                         case "M":
                             if (!Rules[i].Contains("Mode")) return false;
-                            bStr1 = 0;
+                            QuoteCount = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
                                 if (Rules[i].Substring(j, 1) == "'")
                                 {
-                                    bStr1++;
+                                    QuoteCount++;
                                 }
                             }
-                            if (bStr1 != 2) return false;
+                            if (QuoteCount != 2) return false;
 
                             if (Rules[i].Contains("=") || Rules[i].Contains("<") || Rules[i].Contains(">") || Rules[i].Contains("<=") || Rules[i].Contains(">="))
                                 result = true;
@@ -616,17 +616,17 @@ namespace VxCAN_Frame
 
                             if (Rules[i].Substring(Rules[i].Length - 1) == "=" || Rules[i].Substring(Rules[i].Length - 1) == ">" || Rules[i].Substring(Rules[i].Length - 1) == "<")
                                 result = false;
-                            strID = string.Empty;
-                            bEnd1 = Rules[i].Length;
+                            strValue = string.Empty;
+                            TokenLength = Rules[i].Length;
                             // "Mode" is 4 characters, so the value starts at 6 after "='" and at 7
                             // after ">='". For example, "Mode='1'" gives Substring(6, 1), which is
                             // "1".
-                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strID = Rules[i].Substring(7, bEnd1 - 8);
-                            else strID = Rules[i].Substring(6, bEnd1 - 7);
+                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strValue = Rules[i].Substring(7, TokenLength - 8);
+                            else strValue = Rules[i].Substring(6, TokenLength - 7);
 
                             try
                             {
-                                System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strValue, 16);
                             }
                             catch (Exception s)
                             {
@@ -636,15 +636,15 @@ namespace VxCAN_Frame
                             break;
                         case "R":
                             if (!Rules[i].Contains("RTR")) return false;
-                            bStr1 = 0;
+                            QuoteCount = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
                                 if (Rules[i].Substring(j, 1) == "'")
                                 {
-                                    bStr1++;
+                                    QuoteCount++;
                                 }
                             }
-                            if (bStr1 != 2) return false;
+                            if (QuoteCount != 2) return false;
 
                             if (Rules[i].Contains("=") || Rules[i].Contains("<") || Rules[i].Contains(">") || Rules[i].Contains("<=") || Rules[i].Contains(">="))
                                 result = true;
@@ -654,17 +654,17 @@ namespace VxCAN_Frame
                             if (Rules[i].Substring(Rules[i].Length - 1) == "=" || Rules[i].Substring(Rules[i].Length - 1) == ">" || Rules[i].Substring(Rules[i].Length - 1) == "<")
                                 result = false;
 
-                            strID = string.Empty;
-                            bEnd1 = Rules[i].Length;
+                            strValue = string.Empty;
+                            TokenLength = Rules[i].Length;
                             // "RTR" is 3 characters, so the value starts at 5, or at 6 with a
                             // two-character operator. "RTR='0'" has length 7, so Substring(5, 1)
                             // gives "0".
-                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strID = Rules[i].Substring(6, bEnd1 - 7);
-                            else strID = Rules[i].Substring(5, bEnd1 - 6);
+                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strValue = Rules[i].Substring(6, TokenLength - 7);
+                            else strValue = Rules[i].Substring(5, TokenLength - 6);
 
                             try
                             {
-                                System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strValue, 16);
                             }
                             catch (Exception s)
                             {
@@ -674,15 +674,15 @@ namespace VxCAN_Frame
                             break;
                         case "L":
                             if (!Rules[i].Contains("Length")) return false;
-                            bStr1 = 0;
+                            QuoteCount = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
                                 if (Rules[i].Substring(j, 1) == "'")
                                 {
-                                    bStr1++;
+                                    QuoteCount++;
                                 }
                             }
-                            if (bStr1 != 2) return false;
+                            if (QuoteCount != 2) return false;
 
                             if (Rules[i].Contains("=") || Rules[i].Contains("<") || Rules[i].Contains(">") || Rules[i].Contains("<=") || Rules[i].Contains(">="))
                                 result = true;
@@ -692,17 +692,17 @@ namespace VxCAN_Frame
                             if (Rules[i].Substring(Rules[i].Length - 1) == "=" || Rules[i].Substring(Rules[i].Length - 1) == ">" || Rules[i].Substring(Rules[i].Length - 1) == "<")
                                 result = false;
 
-                            strID = string.Empty;
-                            bEnd1 = Rules[i].Length;
+                            strValue = string.Empty;
+                            TokenLength = Rules[i].Length;
                             // "Length" is 6 characters, so the value starts at 8, or at 9 with a
                             // two-character operator. "Length='8'" has length 10, so Substring(8,
                             // 1) gives "8".
-                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strID = Rules[i].Substring(9, bEnd1 - 10);
-                            else strID = Rules[i].Substring(8, bEnd1 - 9);
+                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strValue = Rules[i].Substring(9, TokenLength - 10);
+                            else strValue = Rules[i].Substring(8, TokenLength - 9);
 
                             try
                             {
-                                System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strValue, 16);
                             }
                             catch (Exception s)
                             {
@@ -712,15 +712,15 @@ namespace VxCAN_Frame
                             break;
                         case "D":
                             if (!Rules[i].Contains("Data")) return false;
-                            bStr1 = 0;
+                            QuoteCount = 0;
                             for (int j = 0; j < Rules[i].Length; j++)
                             {
                                 if (Rules[i].Substring(j, 1) == "'")
                                 {
-                                    bStr1++;
+                                    QuoteCount++;
                                 }
                             }
-                            if (bStr1 != 2) return false;
+                            if (QuoteCount != 2) return false;
 
                             if (Rules[i].Contains("=") || Rules[i].Contains("<") || Rules[i].Contains(">") || Rules[i].Contains("<=") || Rules[i].Contains(">="))
                                 result = true;
@@ -730,17 +730,17 @@ namespace VxCAN_Frame
                             if (Rules[i].Substring(Rules[i].Length - 1) == "=" || Rules[i].Substring(Rules[i].Length - 1) == ">" || Rules[i].Substring(Rules[i].Length - 1) == "<")
                                 result = false;
 
-                            strID = string.Empty;
-                            bEnd1 = Rules[i].Length;
+                            strValue = string.Empty;
+                            TokenLength = Rules[i].Length;
                             // "Data0" to "Data7" are 5 characters, so the value starts at 7, or at
                             // 8 with a two-character operator. "Data3='FF'" has length 10, so
                             // Substring(7, 2) gives "FF".
-                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strID = Rules[i].Substring(8, bEnd1 - 9);
-                            else strID = Rules[i].Substring(7, bEnd1 - 8);
+                            if (Rules[i].Contains(">=") || Rules[i].Contains("<=")) strValue = Rules[i].Substring(8, TokenLength - 9);
+                            else strValue = Rules[i].Substring(7, TokenLength - 8);
 
                             try
                             {
-                                System.Convert.ToInt32(strID, 16);
+                                System.Convert.ToInt32(strValue, 16);
                             }
                             catch (Exception s)
                             {
@@ -766,43 +766,43 @@ namespace VxCAN_Frame
             // This final pass skips parentheses and checks that conditions and operators
             // alternate. Two conditions or two operators next to each other end validation with
             // false, and parentheses with no condition in them are no rule.
-            string tmp = string.Empty;
+            string PrevToken = string.Empty;
 
             for (int i = 0; i < Rules.Length; i++)
             {
-                // The first non-parenthesis token only seeds tmp. If a rule has a single
+                // The first non-parenthesis token only seeds PrevToken. If a rule has a single
                 // condition, result is left as set by the earlier passes.
                 if (Rules[i] != "(" && Rules[i] != ")")
                 {
-                    if (tmp == string.Empty)
+                    if (PrevToken == string.Empty)
                     {
-                        tmp = Rules[i];
+                        PrevToken = Rules[i];
                     }
                     else
                     {
-                        string tmp1 = tmp.Substring(0, 1);
-                        string tmp2 = Rules[i].Substring(0, 1);
+                        string PrevKind = PrevToken.Substring(0, 1);
+                        string Kind = Rules[i].Substring(0, 1);
 
-                        switch (tmp1)
+                        switch (PrevKind)
                         {
                             case "I":
                             case "M":
                             case "R":
                             case "L":
                             case "D":
-                                if (tmp2 == "A" || tmp2 == "O")
+                                if (Kind == "A" || Kind == "O")
                                 {
                                     result = true;
-                                    tmp = Rules[i];
+                                    PrevToken = Rules[i];
                                 }
                                 else return false;
                                 break;
                             case "A":
                             case "O":
-                                if (tmp2 == "I" || tmp2 == "M" || tmp2 == "R" || tmp2 == "L" || tmp2 == "D")
+                                if (Kind == "I" || Kind == "M" || Kind == "R" || Kind == "L" || Kind == "D")
                                 {
                                     result = true;
-                                    tmp = Rules[i];
+                                    PrevToken = Rules[i];
                                 }
                                 else return false;
                                 break;
@@ -812,7 +812,7 @@ namespace VxCAN_Frame
                     }
                 }
             }
-            if (tmp == string.Empty) return false;
+            if (PrevToken == string.Empty) return false;
             GC.Collect();
             return result;
         }
